@@ -48,7 +48,7 @@ namespace Disable_smb2_cache
                     @"System\CurrentControlSet\Services\Rdr\Parameters",
                     RegistryKeyPermissionCheck.Default,
                     rs);
-                Lmserver.SetValue(" UseWriteBehind", 0);
+                Lmserver.SetValue("UseWriteBehind", 0);
 
                 RegistryKey Lmserver2 = Registry.LocalMachine.CreateSubKey(
                     @"System\CurrentControlSet\Services\LanmanServer\Parameters",
